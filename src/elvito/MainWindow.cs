@@ -14,7 +14,6 @@ using System.Globalization;
 
 using LiveCharts;
 using LiveCharts.Wpf;
-using LiveCharts.Configurations;
 using LiveCharts.Geared;
 
 using System.ComponentModel;

@@ -18,7 +18,6 @@ using LiveCharts;
 using LiveCharts.Wpf;
 
 using LiveCharts.Geared;
-using LiveCharts.Configurations;
 
 
 using System.IO.Ports;
