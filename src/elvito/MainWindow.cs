@@ -1030,6 +1030,7 @@ namespace elvito
         public static string _tempFile;
         private List<int> _statFromList = new List<int>();
         private List<int> _statToList = new List<int>();
+        private List<ReadedData> _statMeasures = new List<ReadedData>();
 
         public static int _statFromId;
         public static int _statToId;

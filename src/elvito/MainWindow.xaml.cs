@@ -434,8 +434,9 @@ namespace elvito
         /// </summary>
         private void DecimalValidationTextBox(object sender, TextCompositionEventArgs e)
         {
-            Regex regex = new Regex("^[0-9]+([.][0-9]{1,2})?$");
-            e.Handled = regex.IsMatch(e.Text);
+            // Judged on the text the box would hold; a trailing "." may stand while typing.
+            Regex regex = new Regex("^[0-9]+([.][0-9]{0,2})?$");
+            e.Handled = !regex.IsMatch((sender as TextBox).Text + e.Text);
         }
 
         /// <summary>
@@ -444,7 +445,55 @@ namespace elvito
         private void RadioButton_Checked(object sender, RoutedEventArgs e)
         {
             RadioButton cb = sender as RadioButton;
-            _statCh2Selected = false;
+            _statCh2Selected = cb.Name.Equals("rbCh2");
+        }
+
+        /// <summary>
+        /// Calculates statistics of the selected measurement's device and test mode, and shows the report.
+        /// </summary>
+        private void buttonStatCalc_Click(object sender, RoutedEventArgs e)
+        {
+            if (_Measures.Count == 0)
+            {
+                MessageBox.Show("No measurement loaded.", "ERROR", MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
+            }
+            if (!double.TryParse(tbLsl.Text, NumberStyles.Float, format, out _statLsl) || !double.TryParse(tbUsl.Text, NumberStyles.Float, format, out _statUsl))
+            {
+                MessageBox.Show("Give the lower and the upper limit.", "ERROR", MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
+            }
+            _statDev = _Measures[_rowId].device;
+            _statMode = _Measures[_rowId].mode;
+            _statMeasures = _Measures.Where(x => x.device.Equals(_statDev) && x.mode.Equals(_statMode)).ToList();
+            if (_statCh2Selected && _statMeasures.Any(x => !x.channel.Equals("2")))
+            {
+                MessageBox.Show("The selected measurements have no channel 2.", "ERROR", MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
+            }
+            calcStat(_statMeasures);
+            _tempFile = CreateTmpFile();
+            printCalculatedRep(_tempFile, _statMeasures);
+            tbStat.Text = File.ReadAllText(_tempFile);
+        }
+
+        /// <summary>
+        /// Prints the statistics report page.
+        /// </summary>
+        private void buttonStatPrnt_Click(object sender, RoutedEventArgs e)
+        {
+            PrintDialog printDialog = new PrintDialog();
+
+            if (printDialog.ShowDialog() == true)
+            {
+                var document = new FixedDocument();
+                document.DocumentPaginator.PageSize = new Size(printDialog.PrintableAreaWidth, printDialog.PrintableAreaHeight);
+                var myPage = MyPrint.printReport(_tempFile, _statMeasures, _statCh2Selected, printDialog, document, tbStat, _path);
+                PageContent Page = new PageContent();
+                ((System.Windows.Markup.IAddChild)Page).AddChild(myPage);
+                document.Pages.Add(Page);
+                printDialog.PrintDocument(document.DocumentPaginator, "VALVIVEL_Statistics_" + _statDev);
+            }
         }
 
         /// <summary>
@@ -1019,12 +1068,12 @@ namespace elvito
                     {
                         if (_statCh2Selected)
                         {
-                            file.WriteLine("  " + i + ":\t" + item._id + "\t" + (string.Format("{0:0.000}", Math.Round(double.Parse(item.max1_2, format), 3))).Replace(',', '.') + "\t" + (string.Format("{0:0.000}", Math.Round(double.Parse(item.max2_2, format), 3))).Replace(',', '.'));
+                            file.WriteLine("  " + i + ":\t" + item._id + "\t" + (string.Format("{0:0.000}", Math.Round(double.Parse(item.max1_2, format), 3))).Replace(',', '.') + "\t" + (string.Format("{0:0.000}", Math.Round(!item.max2_2.Equals("") ? double.Parse(item.max2_2, format) : 0, 3))).Replace(',', '.'));
                             i++;
                         }
                         else
                         {
-                            file.WriteLine("  " + i + ":\t" + item._id + "\t" + (string.Format("{0:0.000}", Math.Round(double.Parse(item.max1, format), 3))).Replace(',', '.') + "\t" + (string.Format("{0:0.000}", Math.Round(double.Parse(item.max2, format), 3))).Replace(',', '.'));
+                            file.WriteLine("  " + i + ":\t" + item._id + "\t" + (string.Format("{0:0.000}", Math.Round(double.Parse(item.max1, format), 3))).Replace(',', '.') + "\t" + (string.Format("{0:0.000}", Math.Round(!item.max2.Equals("") ? double.Parse(item.max2, format) : 0, 3))).Replace(',', '.'));
                             i++;
                         }
 
