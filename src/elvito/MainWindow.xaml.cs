@@ -492,7 +492,7 @@ namespace elvito
                 PageContent Page = new PageContent();
                 ((System.Windows.Markup.IAddChild)Page).AddChild(myPage);
                 document.Pages.Add(Page);
-                printDialog.PrintDocument(document.DocumentPaginator, "VALVIVEL_Statistics_" + _statDev);
+                printDialog.PrintDocument(document.DocumentPaginator, "Statistics_" + _statDev);
             }
         }
 
