@@ -293,7 +293,7 @@ namespace elvito
             int inputBuffer = 0;
             string ChecksumFromData = "", ChecksumString="";
             // Raw copy of the current session's bytes, indexed by bc. bc restarts at 1 on each
-            // session start byte.
+            // session start byte, and the buffer doubles when a session outgrows it.
             byte[] measurement = new byte[524288];  //512 k byte
             int bc = 0;
             ChecksumErrorFound = false;
@@ -329,6 +329,10 @@ namespace elvito
                 { continue; }
                 // The byte is stored before the zero filter and the remap below, so measurement
                 // keeps the bytes exactly as received.
+                if (bc == measurement.Length)
+                {
+                    Array.Resize(ref measurement, bc * 2);
+                }
                 measurement[bc] = b;
                 bc++;
                 // Between a checksum field end (0x18) and the next 0x06 or 0x0A, every byte except
@@ -894,7 +898,7 @@ namespace elvito
         private void PLPStreamReader_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Also runs when DoWork ends by an exception; the COM branch still closes the port and
-            // re-enables both tabs.
+            // re-enables both tabs, and the error is then shown.
             switch (PLPmode)
             {
                 case PLPmodes.COM:
@@ -912,6 +916,11 @@ namespace elvito
                     StatusText.Text = "Log File processed";
                     DisableOtherTabs(-1);
                     break;
+            }
+            if (e.Error != null)
+            {   //Capture stopped by an error
+                UpdateStatusBar(new MyStatusBar("Data capture stopped: " + e.Error.Message, Brushes.Red));
+                MessageBox.Show("Data capture stopped: " + e.Error.Message, "ERROR", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
             //Open first meas Log file
             if (CurrentPLPstatus.NormalMeasPrinted > 0)
@@ -1085,11 +1094,11 @@ namespace elvito
 
         private string Yformat1(double value)
         {
-            return value.ToString("G", format) + " kacsa" + Unit1_text;
+            return value.ToString("G", format) + " " + Unit1_text;
         }
         private string Yformat2(double value)
         {
-            return value.ToString("G", format) + " liba" + Unit2_text;
+            return value.ToString("G", format) + " " + Unit2_text;
         }
         private string Xformat(double value)
         {
@@ -1123,7 +1132,7 @@ namespace elvito
             set
             {
                 _fademessage = value;
-                OnPropertyChanged(_fademessage);
+                OnPropertyChanged("FadeMessage");
             }
         }
         public Visibility Invisible { get; private set; }
