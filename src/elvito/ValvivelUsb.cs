@@ -95,8 +95,8 @@ namespace elvito
                             measure.channel = "1";
                         }
                         measure.cal_date = (row.Col.First(x => x.Name == "cal_date").Text);
-                        // Dates shorter than 10 characters are shown as "N/A".
-                        if (measure.cal_date.Length < 10)
+                        // Empty dates, and dates shorter than 10 characters, are shown as "N/A".
+                        if (measure.cal_date == null || measure.cal_date.Length < 10)
                         { measure.cal_date = "N/A"; }
                         try
                         {
