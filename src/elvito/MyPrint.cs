@@ -540,8 +540,7 @@ namespace elvito
 
         /// <summary>
         /// Builds a page that holds only the footer. Its layout is the same as the footer in
-        /// printMeasure except for the logo file and how its path is found, and the two should be
-        /// changed together.
+        /// printMeasure except for the logo file, and the two should be changed together.
         /// </summary>
         public static FixedPage printReport(string file, 
             List<ReadedData> filteredList, bool ch2Selected, PrintDialog pd, FixedDocument document, 
@@ -634,10 +633,9 @@ namespace elvito
             System.Windows.Controls.Grid.SetColumn(ft7, 1);
 
             Image ftim = new Image();
-            // Unlike printMeasure, this resolves the logo against the process working directory,
-            // which can differ from the executable's folder depending on how the program was
-            // started.
-            ftim.Source = new BitmapImage(new Uri(System.IO.Path.Combine(Environment.CurrentDirectory, "logo_2_ff.png")));
+            // As in printMeasure, the logo is looked up in the program's own folder, whatever the
+            // working directory.
+            ftim.Source = new BitmapImage(new Uri(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logo_2_ff.png")));
 
             ftim.VerticalAlignment = VerticalAlignment.Bottom;
             ftim.HorizontalAlignment = HorizontalAlignment.Left;
