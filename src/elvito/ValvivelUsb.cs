@@ -41,7 +41,7 @@ namespace elvito
 
         public LoadfromXMl()
         {
-            Measures = (new List<ReadedData>());
+            Measures = new List<ReadedData>();
             Instance = this;
         }
         /// <summary>
@@ -94,7 +94,7 @@ namespace elvito
                         {
                             measure.channel = "1";
                         }
-                        measure.cal_date = (row.Col.First(x => x.Name == "cal_date").Text);
+                        measure.cal_date = row.Col.First(x => x.Name == "cal_date").Text;
                         // Empty dates, and dates shorter than 10 characters, are shown as "N/A".
                         if (measure.cal_date == null || measure.cal_date.Length < 10)
                         { measure.cal_date = "N/A"; }
@@ -102,7 +102,7 @@ namespace elvito
                         {
                             // The outer catch handles a missing column. The inner catch handles an
                             // empty one, whose null text throws on Length. Both give "N/A".
-                            measure.set_date = (row.Col.First(x => x.Name == "set_date").Text);
+                            measure.set_date = row.Col.First(x => x.Name == "set_date").Text;
                             try
                             {
                                 if (measure.set_date.Length < 10)
@@ -117,7 +117,7 @@ namespace elvito
                         {
                             measure.set_date = "N/A";
                         }
-                        measure.date = (row.Col.First(x => x.Name == "date").Text);
+                        measure.date = row.Col.First(x => x.Name == "date").Text;
                         // An empty element deserializes with null text, which is stored as "".
                         if (row.Col.First(x => x.Name == "comment").Text == null)
                         {
@@ -125,42 +125,42 @@ namespace elvito
                         }
                         else
                         {
-                            measure.comment = (row.Col.First(x => x.Name == "comment").Text);
+                            measure.comment = row.Col.First(x => x.Name == "comment").Text;
                         }
-                        measure.mode = (row.Col.First(x => x.Name == "mode").Text);
-                        measure.device = (row.Col.First(x => x.Name == "device").Text);
-                        measure.ymax = (row.Col.First(x => x.Name == "ymax").Text);
+                        measure.mode = row.Col.First(x => x.Name == "mode").Text;
+                        measure.device = row.Col.First(x => x.Name == "device").Text;
+                        measure.ymax = row.Col.First(x => x.Name == "ymax").Text;
                         try
                         {
-                            measure.ymax2 = (row.Col.First(x => x.Name == "ymax2").Text);
+                            measure.ymax2 = row.Col.First(x => x.Name == "ymax2").Text;
                         }
                         catch
                         {
                             measure.ymax2 = "";
                         }
-                        measure.freq = (row.Col.First(x => x.Name == "freq").Text);
-                        measure.data_number = (row.Col.First(x => x.Name == "data_number").Text);
+                        measure.freq = row.Col.First(x => x.Name == "freq").Text;
+                        measure.data_number = row.Col.First(x => x.Name == "data_number").Text;
                         try
                         {
-                            measure.data_number2 = (row.Col.First(x => x.Name == "data_number2").Text);
+                            measure.data_number2 = row.Col.First(x => x.Name == "data_number2").Text;
                         }
                         catch
                         {
                             measure.data_number2 = "";
                         }
-                        measure.max1 = (row.Col.First(x => x.Name == "max1").Text);
+                        measure.max1 = row.Col.First(x => x.Name == "max1").Text;
                         if (row.Col.First(x => x.Name == "max2").Text == null)
                         {
                             measure.max2 = "";
                         }
                         else
                         {
-                            measure.max2 = (row.Col.First(x => x.Name == "max2").Text);
+                            measure.max2 = row.Col.First(x => x.Name == "max2").Text;
                         }
-                        measure.unit = (row.Col.First(x => x.Name == "unit").Text);
+                        measure.unit = row.Col.First(x => x.Name == "unit").Text;
                         try
                         {
-                            measure.max1_2 = (row.Col.First(x => x.Name == "max1_2").Text);
+                            measure.max1_2 = row.Col.First(x => x.Name == "max1_2").Text;
                         }
                         catch
                         {
@@ -174,7 +174,7 @@ namespace elvito
                             }
                             else
                             {
-                                measure.max2_2 = (row.Col.First(x => x.Name == "max2_2").Text);
+                                measure.max2_2 = row.Col.First(x => x.Name == "max2_2").Text;
                             }
                         }
                         catch
@@ -189,56 +189,56 @@ namespace elvito
                             }
                             else
                             {
-                                measure.unit2 = (row.Col.First(x => x.Name == "unit2").Text);
+                                measure.unit2 = row.Col.First(x => x.Name == "unit2").Text;
                             }
                         }
                         catch
                         {
                             measure.unit2 = "";
                         }
-                        measure.dispScale = (row.Col.First(x => x.Name == "dispScale").Text);
+                        measure.dispScale = row.Col.First(x => x.Name == "dispScale").Text;
                         try
                         {
-                            measure.ch2selected = (row.Col.First(x => x.Name == "ch2selected").Text);
+                            measure.ch2selected = row.Col.First(x => x.Name == "ch2selected").Text;
                         }
                         catch
                         {
                             measure.ch2selected = "";
                         }
-                        measure.upper = (row.Col.First(x => x.Name == "upper").Text);
-                        measure.lower = (row.Col.First(x => x.Name == "lower").Text);
-                        measure.trigger = (row.Col.First(x => x.Name == "trigger").Text);
+                        measure.upper = row.Col.First(x => x.Name == "upper").Text;
+                        measure.lower = row.Col.First(x => x.Name == "lower").Text;
+                        measure.trigger = row.Col.First(x => x.Name == "trigger").Text;
                         try
                         {
-                            measure.trigger2 = (row.Col.First(x => x.Name == "trigger2").Text);
+                            measure.trigger2 = row.Col.First(x => x.Name == "trigger2").Text;
                         }
                         catch
                         {
                             measure.trigger2 = "";
                         }
-                        measure.lastX = (row.Col.First(x => x.Name == "lastX").Text);
-                        measure.natR1 = (row.Col.First(x => x.Name == "natR1").Text);
+                        measure.lastX = row.Col.First(x => x.Name == "lastX").Text;
+                        measure.natR1 = row.Col.First(x => x.Name == "natR1").Text;
                         try
                         {
-                            measure.natR2 = (row.Col.First(x => x.Name == "natR2").Text);
+                            measure.natR2 = row.Col.First(x => x.Name == "natR2").Text;
                         }
                         catch
                         {
                             measure.natR2 = "";
                         }
-                        measure.dispConv = (row.Col.First(x => x.Name == "dispConv").Text);
+                        measure.dispConv = row.Col.First(x => x.Name == "dispConv").Text;
                         try
                         {
-                            measure.dispConv2 = (row.Col.First(x => x.Name == "dispConv2").Text);
+                            measure.dispConv2 = row.Col.First(x => x.Name == "dispConv2").Text;
                         }
                         catch
                         {
                             measure.dispConv2 = "";
                         }
-                        measure.data = (row.Col.First(x => x.Name == "data").Text);
+                        measure.data = row.Col.First(x => x.Name == "data").Text;
                         try
                         {
-                            measure.data2 = (row.Col.First(x => x.Name == "data2").Text);
+                            measure.data2 = row.Col.First(x => x.Name == "data2").Text;
                         }
                         catch
                         {
@@ -246,7 +246,7 @@ namespace elvito
                         }
                         try
                         {
-                            measure.speed = (row.Col.First(x => x.Name == "speed").Text);
+                            measure.speed = row.Col.First(x => x.Name == "speed").Text;
                         }
                         catch
                         {
@@ -255,7 +255,7 @@ namespace elvito
                         }
                         try
                         {
-                            measure.pos1 = (row.Col.First(x => x.Name == "pos1").Text);
+                            measure.pos1 = row.Col.First(x => x.Name == "pos1").Text;
                             // The "deg" unit is attached only when the position column exists.
                             measure.pos1unit = "deg";
                         }
@@ -266,7 +266,7 @@ namespace elvito
                         }
                         try
                         {
-                            measure.pos2 = (row.Col.First(x => x.Name == "pos2").Text);
+                            measure.pos2 = row.Col.First(x => x.Name == "pos2").Text;
                             measure.pos2unit = "deg";
                         }
                         catch
@@ -307,11 +307,11 @@ namespace elvito
             string str;
             try
             {
-                str = ((double.Parse(number, System.Globalization.CultureInfo.InvariantCulture)).ToString(formatstring, numformat));
+                str = double.Parse(number, System.Globalization.CultureInfo.InvariantCulture).ToString(formatstring, numformat);
             }
             catch
             {
-                str = (number);
+                str = number;
             }
 
             return str;
@@ -327,46 +327,46 @@ namespace elvito
             switch (unit)
             {
                 case "Nm":
-                    format = ("F3");
+                    format = "F3";
                     break;
                 case "dNm":
-                    format = ("F2");
+                    format = "F2";
                     break;
                 case "Ncm":
-                    format = ("F1");
+                    format = "F1";
                     break;
                 case "Kgfcm":
-                    format = ("F2");
+                    format = "F2";
                     break;
                 case "LbfIn":
-                    format = ("F2");
+                    format = "F2";
                     break;
                 case "LbfFt":
-                    format = ("F3");
+                    format = "F3";
                     break;
                 case "N":
-                    format = ("F2");
+                    format = "F2";
                     break;
                 case "Kg":
-                    format = ("F3");
+                    format = "F3";
                     break;
                 case "Lb":
-                    format = ("F2");
+                    format = "F2";
                     break;
                 case "Tonn":
-                    format = ("F4");
+                    format = "F4";
                     break;
                 case "mm":
-                    format = ("F2");
+                    format = "F2";
                     break;
                 case "%":
-                    format = ("F2");
+                    format = "F2";
                     break;
                 case "mV/V":
-                    format = ("F4");
+                    format = "F4";
                     break;
                 default:
-                    format = ("F3");
+                    format = "F3";
                     break;
             }
             return format;
