@@ -124,19 +124,19 @@ namespace elvito
     {
 
         /// <summary>
-        /// Computes a Fletcher-style 32-bit checksum over the characters of hexdata and returns it
+        /// Computes a Fletcher-style 32-bit checksum over the characters of data and returns it
         /// as 8 uppercase hex digits. Example: "AB" gives word 0x4241, so lower = upper = 0x4241
         /// and the result is "42414241"; "ABC" then adds 'C' (0x43) alone, giving lower 0x4284,
         /// upper 0x84C5 and "84C54284".
         /// </summary>
-        public static string CalcChecksum(string hexdata)
+        public static string CalcChecksum(string data)
         {
             int len;
             try
             {
                 // A null string throws here and yields "00000000", which is also what an empty
                 // string returns, so the two cannot be told apart by the result.
-                len = hexdata.Length;
+                len = data.Length;
             }
 
             catch
@@ -144,12 +144,9 @@ namespace elvito
                 return "00000000";
             }
 
-            string sum = "";
-
             ushort word;
-            int start = 0;
-            ushort lower = (ushort)start;    //lower 16-bit word
-            ushort upper = (ushort)start;    //upper 16-bit word
+            ushort lower = 0;    //lower 16-bit word
+            ushort upper = 0;    //upper 16-bit word
 
             int indForCheckSum = 0;
 
@@ -159,15 +156,15 @@ namespace elvito
             {
                 // Compares with the character whose code is 0, not the digit '0'. Everything from
                 // the first such character onward is left out of the sum.
-                if (hexdata[indForCheckSum] == 0)
+                if (data[indForCheckSum] == 0)
                     break;
 
                 // Pairs are little-endian: the second character becomes the high byte and the
                 // first the low byte. The shift is cast to ushort, so only the low 8 bits of the
                 // second character survive, while the first character is added with all 16 bits.
-                word = hexdata[indForCheckSum + 1];
+                word = data[indForCheckSum + 1];
                 word = (ushort)(word << 8);
-                word = (ushort)(word + hexdata[indForCheckSum]);
+                word = (ushort)(word + data[indForCheckSum]);
                 indForCheckSum = indForCheckSum + 2;
 
                 // Both sums wrap modulo 65536 through the ushort casts. Upper accumulates each new
@@ -180,18 +177,16 @@ namespace elvito
             // the code-0 character.
             if (len > indForCheckSum) // Odd data byte
             {
-                if (hexdata[indForCheckSum] != 0)
+                if (data[indForCheckSum] != 0)
                 {
-                    word = hexdata[indForCheckSum];
+                    word = data[indForCheckSum];
                     lower = (ushort)(lower + word);
                     upper = (ushort)(upper + lower);
                 }
             }
 
             // Upper comes first, so the string reads as the 32-bit value (upper << 16) | lower.
-            sum = upper.ToString("X4") + lower.ToString("X4");
-
-            return sum;
+            return upper.ToString("X4") + lower.ToString("X4");
         }
     }
 
