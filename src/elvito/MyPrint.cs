@@ -31,7 +31,7 @@ namespace elvito
         /// </summary>
         public static System.Windows.Documents.FixedPage printMeasure(
             System.Windows.Controls.PrintDialog pd, 
-            ReadedData _Measures, System.Windows.Documents.FixedDocument document, int _rowId, System.Windows.Controls.Grid chartGrid, string filepath)
+            ReadedData measure, System.Windows.Documents.FixedDocument document, int _rowId, System.Windows.Controls.Grid chartGrid, string filepath)
         {
 
         FixedPage fixedPage = new FixedPage();
@@ -71,9 +71,8 @@ namespace elvito
 
         fixedPage.Children.Add(grid);
 
-        Image chartImage = new Image();
         // The chart is already scaled and placed and, positioned according to the chartGrid container margin 
-        chartImage = ConvertUIElementToImage(chartGrid, fixedPage.Width - 96);
+        Image chartImage = ConvertUIElementToImage(chartGrid, fixedPage.Width - 96);
         // The chart's top edge is at 144, and the details block starts at 475, so the chart must
         // be at most 331 high to avoid overlapping it. Its height is the content width divided by
         // the chart's aspect ratio. With 720 available, the chart needs a width-to-height ratio of
@@ -125,7 +124,7 @@ namespace elvito
         System.Windows.Controls.Grid.SetColumn(tm, 0);
 
         TextBlock tm1 = new TextBlock();
-        tm1.Text = _Measures.unit;
+        tm1.Text = measure.unit;
         tm1.FontSize = 14;
         tm1.FontWeight = FontWeights.Bold;
         tm1.Foreground = new SolidColorBrush(Colors.Black);
@@ -134,7 +133,7 @@ namespace elvito
         System.Windows.Controls.Grid.SetColumn(tm1, 1);
 
         TextBlock tm2 = new TextBlock();
-        tm2.Text = _Measures.unit2;
+        tm2.Text = measure.unit2;
         tm2.FontSize = 14;
         tm2.FontWeight = FontWeights.Bold;
         tm2.Foreground = new SolidColorBrush(Colors.Black);
@@ -156,7 +155,7 @@ namespace elvito
         System.Windows.Controls.Grid.SetColumn(tm3, 0);
 
         TextBlock tm4 = new TextBlock();
-        tm4.Text = _Measures.max1;
+        tm4.Text = measure.max1;
         tm4.FontSize = 14;
         tm4.FontWeight = FontWeights.Bold;
         tm4.Foreground = new SolidColorBrush(Colors.Black);
@@ -165,7 +164,7 @@ namespace elvito
         System.Windows.Controls.Grid.SetColumn(tm4, 1);
 
         TextBlock tm5 = new TextBlock();
-        tm5.Text = _Measures.max1_2;
+        tm5.Text = measure.max1_2;
         tm5.FontSize = 14;
         tm5.FontWeight = FontWeights.Bold;
         tm5.Foreground = new SolidColorBrush(Colors.Black);
@@ -184,7 +183,7 @@ namespace elvito
         System.Windows.Controls.Grid.SetColumn(tm6, 0);
 
         TextBlock tm7 = new TextBlock();
-        tm7.Text = _Measures.max2;
+        tm7.Text = measure.max2;
         tm7.FontSize = 14;
         tm7.FontWeight = FontWeights.Bold;
         tm7.Foreground = new SolidColorBrush(Colors.Black);
@@ -194,7 +193,7 @@ namespace elvito
 
 
         TextBlock tm8 = new TextBlock();
-        tm8.Text = _Measures.max2_2;
+        tm8.Text = measure.max2_2;
         tm8.FontSize = 14;
         tm8.FontWeight = FontWeights.Bold;
         tm8.Foreground = new SolidColorBrush(Colors.Black);
@@ -259,7 +258,7 @@ namespace elvito
         m5.Foreground = new SolidColorBrush(Colors.Black);
         m5.VerticalAlignment = VerticalAlignment.Center;
 
-        m5.Text = _Measures._id;
+        m5.Text = measure._id;
 
         System.Windows.Controls.Grid.SetRow(m5, 0);
         System.Windows.Controls.Grid.SetColumn(m5, 1);
@@ -285,7 +284,7 @@ namespace elvito
         m.FontWeight = FontWeights.Bold;
         m.Foreground = new SolidColorBrush(Colors.Black);
         m.VerticalAlignment = VerticalAlignment.Center;
-        m.Text = _Measures.date;
+        m.Text = measure.date;
 
         System.Windows.Controls.Grid.SetRow(m, 1);
         System.Windows.Controls.Grid.SetColumn(m, 1);
@@ -310,7 +309,7 @@ namespace elvito
         co2.Foreground = new SolidColorBrush(Colors.Black);
         co2.VerticalAlignment = VerticalAlignment.Center;
 
-        co2.Text = _Measures.comment;
+        co2.Text = measure.comment;
 
         System.Windows.Controls.Grid.SetRow(co2, 2);
         System.Windows.Controls.Grid.SetColumn(co2, 1);
@@ -340,7 +339,7 @@ namespace elvito
         f2.Foreground = new SolidColorBrush(Colors.Black);
         f2.VerticalAlignment = VerticalAlignment.Center;
 
-        f2.Text = _Measures.freq;
+        f2.Text = measure.freq;
 
         System.Windows.Controls.Grid.SetRow(f2, 3);
         System.Windows.Controls.Grid.SetColumn(f2, 1);
@@ -364,7 +363,7 @@ namespace elvito
         cdv.FontWeight = FontWeights.Bold;
         cdv.Foreground = new SolidColorBrush(Colors.Black);
         cdv.VerticalAlignment = VerticalAlignment.Center;
-        cdv.Text = _Measures.cal_date;
+        cdv.Text = measure.cal_date;
 
         System.Windows.Controls.Grid.SetRow(cdv, 4);
         System.Windows.Controls.Grid.SetColumn(cdv, 1);
@@ -390,7 +389,7 @@ namespace elvito
         m3.FontWeight = FontWeights.Bold;
         m3.Foreground = new SolidColorBrush(Colors.Black);
         m3.VerticalAlignment = VerticalAlignment.Center;
-        m3.Text = _Measures.mode;
+        m3.Text = measure.mode;
 
         System.Windows.Controls.Grid.SetRow(m3, 5);
         System.Windows.Controls.Grid.SetColumn(m3, 1);
@@ -416,7 +415,7 @@ namespace elvito
         m4.FontWeight = FontWeights.Bold;
         m4.Foreground = new SolidColorBrush(Colors.Black);
         m4.VerticalAlignment = VerticalAlignment.Center;
-        m4.Text = _Measures.device;
+        m4.Text = measure.device;
         System.Windows.Controls.Grid.SetRow(m4, 6);
         System.Windows.Controls.Grid.SetColumn(m4, 1);
         dataGrid.Children.Add(m4);
