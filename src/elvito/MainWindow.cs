@@ -290,7 +290,7 @@ namespace elvito
             string fieldBuffer = "";
             string FullTxtSessionBuffer = "";
             string measString = "";
-            int inputBuffer = 0;
+            int measStringLength = 0;
             string ChecksumFromData = "", ChecksumString="";
             // Raw copy of the current session's bytes, indexed by bc. bc restarts at 1 on each
             // session start byte, and the buffer doubles when a session outgrows it.
@@ -309,14 +309,14 @@ namespace elvito
                 HasPLPData = false;
                 switch (PLPmode)
                 {
-                    case (PLPmodes.COM):
+                    case PLPmodes.COM:
                         if (mySerialPort.BytesToRead > 0)
                         {
                             b = (byte)mySerialPort.ReadByte();
                             HasPLPData = true;
                         }
                         break;
-                    case (PLPmodes.NET):
+                    case PLPmodes.NET:
                         break;
                 }
                 if (!HasPLPData)
@@ -554,10 +554,10 @@ namespace elvito
                         // measString already ends with this 0x08, appended above. Cutting two
                         // characters therefore removes the backspace and the character before it:
                         // "AB" followed by 0x08 becomes "A".
-                        inputBuffer = measString.Length;
-                        if (inputBuffer > 1)
+                        measStringLength = measString.Length;
+                        if (measStringLength > 1)
                         {
-                            measString = measString.Substring(0, inputBuffer - 2); //Cut last char
+                            measString = measString.Substring(0, measStringLength - 2); //Cut last char
                         }
                         else
                         {
