@@ -413,7 +413,7 @@ namespace elvito
         private void HoverHandle(CheckBox checkBox)
         {
             bool enable = checkBox.IsChecked.Value;
-            Chart.Hoverable = enable; ;
+            Chart.Hoverable = enable;
         }
 
         /// <summary>
@@ -733,7 +733,7 @@ namespace elvito
                 }
                 else
                 {
-                    values.Add((-1 * newNumber));
+                    values.Add(-1 * newNumber);
                     values2.Add(0);
                 }
             }
